@@ -303,8 +303,8 @@ namespace Models.Authorization_Net
     }
 
     /// <summary>
-    /// Although named for promotions, its fields describe a permission record: a date, a time
-    /// range, a reason and type and kind names.
+    /// Holds both a promotion row (GetEmployeesPromotion) and a time-permission row
+    /// (GetEmployeesPermissions); each query fills only its own fields.
     /// </summary>
     public class EmployeesPromotionsModel
     {
@@ -324,6 +324,25 @@ namespace Models.Authorization_Net
         public string PermissionsKind_NameEN { get; set; }
 
         public string PermissionsKind_NameAR { get; set; }
+        public int? TotalMinutes { get; set; }
+
+        public DateTime? PromotionDate { get; set; }
+        public int? OldLevel { get; set; }
+        public int? NewLevel { get; set; }
+        public double? OldSalary { get; set; }
+        public double? NewSalary { get; set; }
+        public string OldSection_NameEN { get; set; }
+        public string OldSection_NameAR { get; set; }
+        public string NewSection_NameEN { get; set; }
+        public string NewSection_NameAR { get; set; }
+        public string OldPosition_NameEN { get; set; }
+        public string OldPosition_NameAR { get; set; }
+        public string NewPosition_NameEN { get; set; }
+        public string NewPosition_NameAR { get; set; }
+        public string OldLocation_NameEN { get; set; }
+        public string OldLocation_NameAR { get; set; }
+        public string NewLocation_NameEN { get; set; }
+        public string NewLocation_NameAR { get; set; }
 
     }
 

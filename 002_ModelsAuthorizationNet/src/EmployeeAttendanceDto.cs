@@ -54,6 +54,7 @@ namespace Models.Authorization_Net
         public Nullable<int> EarlyLeaveTimePermissionCode { get; set; }
         public Nullable<int> LateComeTimePermissionCode { get; set; }
         public Nullable<int> DVacationCode { get; set; }
+        public string EmployeeName { get; set; }
 
 
         /// <summary>

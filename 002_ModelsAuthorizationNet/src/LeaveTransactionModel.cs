@@ -90,6 +90,7 @@ namespace Models.Authorization_Net
         public string MyColor { get; set; }
 
         public double MYColor { get; set; }
+        public double VacColor { get; set; }
 
 
 

@@ -14,6 +14,7 @@ namespace Models.Authorization_Net
         public DateTime? ExpireDate { get; set; }
         public string ExpireDateHijri { get; set; }
         public string HealthInsuranceTypeName { get; set; }
+        public string MedicalInsuranceType { get; set; }
         public string RelativeTypeName { get; set; }
         public string RelativeName { get; set; }
         

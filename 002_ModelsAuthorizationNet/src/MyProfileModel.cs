@@ -68,5 +68,11 @@ namespace Models.Authorization_Net
         /// </summary>
         public int Age { get { return DateTime.Now.Year - (BirthDate?.Year ?? DateTime.Now.Year); } }
         public bool ShowSubContract { get; set; }
+        public int? EmployeeCode { get; set; }
+        public string ContractNameEn { get; set; }
+        public string ContractNameAr { get; set; }
+        public string CurrenciesNameEn { get; set; }
+        public string CurrenciesNameAr { get; set; }
+        public string ExperienceDateHijri { get; set; }
     }
 }

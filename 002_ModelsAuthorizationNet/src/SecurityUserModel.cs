@@ -53,6 +53,7 @@ namespace Models.Authorization_Net
         public bool AttendanceByProject { get; set; }
         public bool AttendByMobile { get; set; }
         public string MobileSkin { get; set; }
+        public int? RandomPasswordStatus { get; set; }
 
     }
 }

@@ -213,10 +213,10 @@ namespace BLL.Authorization_Net
 
                     // Each vacation type is summed only when its show flag is set. A hidden type
                     // adds 0 instead of being queried.
-                    var annualBalance = wfShowAnnualBalance ? GetEmployeeVacationDueProfile(employeeCode, clientDateTime, arabicDate, (byte?)Enums.VacationTypesEnum.Annual_Leave, beginingMonthToDisplay) : 0;
-                    var dayoffBalance = wfShowDayoffBalance ? GetEmployeeVacationDueProfile(employeeCode, clientDateTime, arabicDate, (byte?)Enums.VacationTypesEnum.Day_off, beginingMonthToDisplay) : 0;
-                    var HolidayBalance = wfShowHolidayBalance ? GetEmployeeVacationDueProfile(employeeCode, clientDateTime, arabicDate, (byte?)Enums.VacationTypesEnum.Official_Holidays, beginingMonthToDisplay) : 0;
-                    var OtherBalance = wfVacShowOtherBalance ? GetEmployeeVacationDueProfile(employeeCode, clientDateTime, arabicDate, (byte?)Enums.VacationTypesEnum.Other, beginingMonthToDisplay) : 0;
+                    var annualBalance = wfShowAnnualBalance ? GetEmployeeVacationDueProfile(employeeCode, clientDateTime, arabicDate, (int)Enums.VacationTypesEnum.Annual_Leave, beginingMonthToDisplay) : 0;
+                    var dayoffBalance = wfShowDayoffBalance ? GetEmployeeVacationDueProfile(employeeCode, clientDateTime, arabicDate, (int)Enums.VacationTypesEnum.Day_off, beginingMonthToDisplay) : 0;
+                    var HolidayBalance = wfShowHolidayBalance ? GetEmployeeVacationDueProfile(employeeCode, clientDateTime, arabicDate, (int)Enums.VacationTypesEnum.Official_Holidays, beginingMonthToDisplay) : 0;
+                    var OtherBalance = wfVacShowOtherBalance ? GetEmployeeVacationDueProfile(employeeCode, clientDateTime, arabicDate, (int)Enums.VacationTypesEnum.Other, beginingMonthToDisplay) : 0;
                     Response.PAnnual = annualBalance + dayoffBalance + HolidayBalance + OtherBalance;//الرصيد السنوي 
                     // Flooring drops the fraction, so 12.75 becomes 12. Otherwise the balance
                     // keeps three decimals, so 12.7456 becomes 12.746.

@@ -1,7 +1,7 @@
 using BLL.Helper;
 using Dapper;
 using Models.Authorization_Net;
-using SST.Dapper;
+using DALTATO.Dapper;
 
 using System;
 using System.Collections.Generic;
@@ -22,9 +22,9 @@ namespace BLL.Authorization_Net
         public VacationsBalancesModel GetEmployeeVacationBalanceOpenBalance(List<VacationsBalancesModel> vacationsBalances, DateTime requestDate, string requestDateHijri, int monthOfEndYear)
         {
             DateUtilities.GetYearMonthFromDate(false, requestDate, requestDateHijri, out int year, out int month);
-            // There is no wrap here. An end month of 12 yields 13, which no Period value equals,
-            // so the result is then null.
+            // An end month of 12 wraps to 13 and then to 1, as in the other balance methods.
             int monthOfBeginYear = monthOfEndYear + 1;
+            monthOfBeginYear = monthOfBeginYear == 13 ? 1 : monthOfBeginYear;
 
             if (monthOfBeginYear > month)
             {

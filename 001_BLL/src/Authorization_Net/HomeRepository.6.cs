@@ -9,7 +9,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
 using BLL.Helper;
-using BLL.Helper.Enum;
+using static BLL.Helper.Enum;
 
 namespace BLL.Authorization_Net
 {

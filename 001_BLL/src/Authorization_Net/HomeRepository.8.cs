@@ -2,13 +2,13 @@ using BLL.Helper;
 using Dapper;
 using Microsoft.Win32;
 using Models.Authorization_Net;
-using SST.Dapper;
+using AuthorityKind = BLL.Helper.Enum.AuthorityKindEnum;
+using DALTATO.Dapper;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
 using System.Text;
 
 namespace BLL.Authorization_Net

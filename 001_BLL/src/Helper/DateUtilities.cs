@@ -36,6 +36,7 @@ namespace BLL.Helper
                     return "";
             }
             dtfi.ShortDatePattern = "dd/MM/yyyy";
+            dtfi.DateSeparator = "/";
             var resultDate = dateTime.Date;
             // The offset is applied to the Gregorian day before formatting, so a value of 1 shifts
             // the Hijri date shown by one day; it works the same for "G".

@@ -1,0 +1,14 @@
+namespace Models.Authorization_Net
+{
+    public class EmailNotificationLogDto
+    {
+        public long TransactionCode { get; set; }
+        public int RequestTypeId { get; set; }
+        public string ToUsers { get; set; }
+        public string CCUsers { get; set; }
+        public bool Status { get; set; }
+        public string ErrorMessage { get; set; }
+        public int AppModuleCode { get; set; }
+        public int CreatedBy { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Models.Authorization_Net
+{
+    public class LabelsNameDto
+    {
+    }
+}

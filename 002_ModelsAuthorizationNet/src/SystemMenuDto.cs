@@ -1,0 +1,13 @@
+namespace Models.Authorization_Net
+{
+    public class SystemMenuDto
+    {
+        public int SystemMenuCode { get; set; }
+        public int? ParentID { get; set; }
+        public string Name { get; set; }
+        public string Arabic_Name { get; set; }
+        public int? Sequence { get; set; }
+        public bool IsVisible { get; set; }
+        public bool ShowInPrivilegePage { get; set; }
+    }
+}

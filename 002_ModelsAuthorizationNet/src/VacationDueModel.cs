@@ -1,0 +1,72 @@
+namespace Models.Authorization_Net
+{
+    public class VacationDueModel
+    {
+        public int PYear { get; set; }
+        public int EmployeeCode { get; set; }
+        public double? Open_Balanc { get; set; }
+        public double? PYB2 { get; set; }
+        public double? PYB3 { get; set; }
+        public double? PYB4 { get; set; }
+        public double? Total_Annual { get; set; }
+        public double? Total_Dayoff { get; set; }
+        public double? Total_Holiday { get; set; }
+        public double? Total_Fourth { get; set; }
+        public double? Total_ConsumeAnnual { get; set; }
+        public double? Total_ConsumeDayoff { get; set; }
+        public double? Total_ConsumeHoliday { get; set; }
+        public double? Total_ConsumeFourth { get; set; }
+        public double? Total_DiscountAnnual { get; set; }
+        public double? Total_DiscountDayoff { get; set; }
+        public double? Total_DiscountHoliday { get; set; }
+        public double? Total_DiscountFourth { get; set; }
+        public double? AnnualBalance01 { get; set; }
+        public double? AnnualBalance02 { get; set; }
+        public double? AnnualBalance03 { get; set; }
+        public double? AnnualBalance04 { get; set; }
+        public double? AnnualBalance05 { get; set; }
+        public double? AnnualBalance06 { get; set; }
+        public double? AnnualBalance07 { get; set; }
+        public double? AnnualBalance08 { get; set; }
+        public double? AnnualBalance09 { get; set; }
+        public double? AnnualBalance10 { get; set; }
+        public double? AnnualBalance11 { get; set; }
+        public double? AnnualBalance12 { get; set; }
+        public double? DayoffBalance01 { get; set; }
+        public double? DayoffBalance02 { get; set; }
+        public double? DayoffBalance03 { get; set; }
+        public double? DayoffBalance04 { get; set; }
+        public double? DayoffBalance05 { get; set; }
+        public double? DayoffBalance06 { get; set; }
+        public double? DayoffBalance07 { get; set; }
+        public double? DayoffBalance08 { get; set; }
+        public double? DayoffBalance09 { get; set; }
+        public double? DayoffBalance10 { get; set; }
+        public double? DayoffBalance11 { get; set; }
+        public double? DayoffBalance12 { get; set; }
+        public double? HolidayBalance01 { get; set; }
+        public double? HolidayBalance02 { get; set; }
+        public double? HolidayBalance03 { get; set; }
+        public double? HolidayBalance04 { get; set; }
+        public double? HolidayBalance05 { get; set; }
+        public double? HolidayBalance06 { get; set; }
+        public double? HolidayBalance07 { get; set; }
+        public double? HolidayBalance08 { get; set; }
+        public double? HolidayBalance09 { get; set; }
+        public double? HolidayBalance10 { get; set; }
+        public double? HolidayBalance11 { get; set; }
+        public double? HolidayBalance12 { get; set; }
+        public double? FourthBalance01 { get; set; }
+        public double? FourthBalance02 { get; set; }
+        public double? FourthBalance03 { get; set; }
+        public double? FourthBalance04 { get; set; }
+        public double? FourthBalance05 { get; set; }
+        public double? FourthBalance06 { get; set; }
+        public double? FourthBalance07 { get; set; }
+        public double? FourthBalance08 { get; set; }
+        public double? FourthBalance09 { get; set; }
+        public double? FourthBalance10 { get; set; }
+        public double? FourthBalance11 { get; set; }
+        public double? FourthBalance12 { get; set; }
+    }
+}
