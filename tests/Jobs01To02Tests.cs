@@ -73,8 +73,8 @@ public class Jobs01To02Tests
         Assert.Equal("أنثى", arabic.Sex);
 
         var english = new HomeRepository(cs, 2).GetGeneralnformation(2);
-        Assert.Equal(("Omar Said", "Sara Ali", "omar@home.example", "omar.png", new DateTime(1990, 4, 2), "ذكر"),
-            (english.EmployeeName, english.ManagerName, english.EMail2, english.UserImage, english.BirthDate, english.Sex));
+        Assert.Equal(("Omar Said", "Sara Ali", "omar@home.example", "omar.png", "omar", new DateTime(1990, 4, 2), "ذكر"),
+            (english.EmployeeName, english.ManagerName, english.EMail2, english.UserImage, english.UserName, english.BirthDate, english.Sex));
         Assert.Null(english.LocationName);
     }
 

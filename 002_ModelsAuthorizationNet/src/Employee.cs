@@ -459,6 +459,62 @@ namespace Models.Authorization_Net
         public string ExtensionNumber { get; set; }
         public string UserImage { get; set; }
         public string ManagerName { get; set; }
+        public string EmployeeGuide { get; set; }
+        public DateTime? ExperienceDate { get; set; }
+        public int? BirthCityCode { get; set; }
+        public string BirthDestination { get; set; }
+        public string BirthDestinationName { get; set; }
+        public string PositionCode { get; set; }
+        public double? LokerNumber { get; set; }
+        public byte? IDTypeCode { get; set; }
+        public string IdIssueFrom { get; set; }
+        public string IdIssueFromName { get; set; }
+        public string IdNumber { get; set; }
+        public string IDpolice_station { get; set; }
+        public int? IdCityCode { get; set; }
+        public DateTime? IdIssueDate { get; set; }
+        public DateTime? IdExpireDate { get; set; }
+        public string SpecialID { get; set; }
+        public byte? Children_Number { get; set; }
+        public DateTime? HiringDate { get; set; }
+        public DateTime? ContractDate { get; set; }
+        public DateTime? ContractExpireDate { get; set; }
+        public double? InsuranceNumber { get; set; }
+        public byte? ReligionCode { get; set; }
+        public byte? ResignationCode { get; set; }
+        public DateTime? ResignationDate { get; set; }
+        public byte? Active { get; set; }
+        public int? CityCode { get; set; }
+        public string OldFullAddress { get; set; }
+        public string Police_Station { get; set; }
+        public string EngArea { get; set; }
+        public string EngPolice_Station { get; set; }
+        public string MotherName { get; set; }
+        public double? CurrPercent { get; set; }
+        public bool? Hidden { get; set; }
+        public bool? Transfer { get; set; }
+        public byte? VacationCalcCode { get; set; }
+        public double? DayRate { get; set; }
+        public double? WorkHoures { get; set; }
+        public string RoomNumber { get; set; }
+        public double? BasicSalary { get; set; }
+        public string StopSalaryReason { get; set; }
+        public bool? NotApplicableToTransportationAllowance { get; set; }
+        public bool? StopSalary { get; set; }
+        public DateTime? ResignationPostingDate { get; set; }
+        public byte? EmployeeType { get; set; }
+        public string ContractDateHijri { get; set; }
+        public string ContractExpireDateHijri { get; set; }
+        public string HiringDateHijri { get; set; }
+        public DateTime? ProbationDate { get; set; }
+        public string ProbationDateHijri { get; set; }
+        public string ExperienceDateHijri { get; set; }
+        public string LastWageHijri { get; set; }
+        public string InsureDateHijri { get; set; }
+        public string ResignationDateHijri { get; set; }
+        public string ResignationPostingDateHijri { get; set; }
+        public bool? RecieveEmailNotifications { get; set; }
+        public string UserName { get; set; }
 
 
 
