@@ -286,6 +286,12 @@ namespace Models.Authorization_Net
         public int CurrencyAmount { get; set; }
 
         public int AmountAcc { get; set; }
+        public int CurrencyAmountAcc { get; set; }
+        public double? TempChangeValue { get; set; }
+        public int EmployeeCode { get; set; }
+        public int CalculateNumber { get; set; }
+        public int SerialAuto { get; set; }
+        public string SpecialCostCenter { get; set; }
 
         /// <summary>
         /// Amount written out in words, kept separately from the numeric Amount and not derived

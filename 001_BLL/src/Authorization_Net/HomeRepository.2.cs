@@ -356,7 +356,7 @@ namespace BLL.Authorization_Net
                 DateListModel day = new DateListModel
                 {
                     Id = i,
-                    StringDate = startDate.ToString("yyyy/MM/dd")
+                    StringDate = startDate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture)
                 };
                 dates.Add(day);
                 startDate = startDate.AddDays(1);
