@@ -282,7 +282,7 @@ namespace BLL.Authorization_Net
 
             try
             {
-                using (IDbConnection db = new SqlConnection())
+                using (IDbConnection db = new SqlConnection(GetConectionByConfig()))
                 {
                     StringBuilder query = new StringBuilder();
                     query.AppendLine(@"SELECT [Serial],medicalInvoices.EmployeeCode ,[InvoiceNumber],[Date] ,[Amount] ,[Comment] ");
@@ -323,7 +323,7 @@ namespace BLL.Authorization_Net
 
             try
             {
-                using (IDbConnection db = new SqlConnection())
+                using (IDbConnection db = new SqlConnection(GetConectionByConfig()))
                 {
                     StringBuilder query = new StringBuilder();
                     query.AppendLine(@"Select MedicalTypeCode as Code, Arabic_Name as LookupNameAr,Name as Name");
