@@ -12,7 +12,7 @@ namespace DALTATO.Dapper
         {
             using (var connection = new SqlConnection(connectionString))
             {
-                return connection.Query<T>(sql, parameters == null ? null : new DynamicParameters(parameters)).ToList();
+                return connection.Query<T>(sql, parameters).ToList();
             }
         }
 
