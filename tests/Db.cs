@@ -38,8 +38,11 @@ public static class Db
             connection.Execute($"insert into {table} ({string.Join(",", columns)}) values ({string.Join(",", columns.Select(c => "@" + c))})", row);
     }
 
-    public static void Config(string connectionString, string key, string value) =>
+    public static void Config(string connectionString, string key, string value)
+    {
+        Execute(connectionString, "delete from ConfigParameter where ConfigKey = @key", new { key });
         Insert(connectionString, "ConfigParameter", new { ConfigKey = key, ConfigValue = value });
+    }
 
     public static void Execute(string connectionString, string sql, object parameters = null)
     {

@@ -47,7 +47,7 @@ public class Jobs01To02Tests
         Db.Config(main, "ReadTimeAttandancePayRoll", "True");
         Assert.Equal(6, new HomeRepository(main, 1, payroll).GetClosingMonth(2024));
 
-        Db.Execute(main, "update ConfigParameter set ConfigValue = @Value where ConfigKey = @Key", new { Key = "ReadTimeAttandancePayRoll", Value = "False" });
+        Db.Config(main, "ReadTimeAttandancePayRoll", "False");
         Assert.Equal(3, new HomeRepository(main, 1, payroll).GetClosingMonth(2024));
     }
 

@@ -169,7 +169,7 @@ public class Jobs03To07Tests
         Assert.Equal(Basic + "2016||", Education(En(cs, payroll).GetEmployeesQualifications(7)));
         Db.Config(cs, "QualificationsRead", "91");
         Assert.Equal(Full + "||2019|Optics|بصريات", Education(En(cs, payroll).GetEmployeesQualifications(7)));
-        Db.Execute(cs, "update ConfigParameter set ConfigValue = @v where ConfigKey = @k", new { v = "False", k = "ReadTimeAttandancePayRoll" });
+        Db.Config(cs, "ReadTimeAttandancePayRoll", "False");
         Assert.Equal(Basic + "2015||", Education(En(cs, payroll).GetEmployeesQualifications(7)));
     }
 

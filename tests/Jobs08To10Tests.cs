@@ -16,8 +16,6 @@ public class Jobs08To10Tests
     // The month of the TimeAttend table read without a month: the next one from the period's start day on.
     private static DateTime Period(DateTime today, int startDay) => today.Day >= startDay && startDay != 1 ? today.AddMonths(1) : today;
 
-    private static void Set(string cs, string key, string value) =>
-        Db.Execute(cs, "update ConfigParameter set ConfigValue = @value where ConfigKey = @key", new { key, value });
 
     private static void Employee(string cs, int code, string section = null) =>
         Db.Insert(cs, "Employees", new { EmployeeCode = code, Name = "Emp" + code, Arabic_Name = "موظف" + code, SectionCode = section });
@@ -99,7 +97,7 @@ public class Jobs08To10Tests
         Db.Config(cs, "ReadTimeAttandancePayRoll", "True");
         Assert.Equal((false, true), (repository.CheckClosingPeriod(2024, 3), repository.CheckClosingPeriod(2024, 5)));
 
-        Set(cs, "ClosingTransactionNumber", "1");
+        Db.Config(cs, "ClosingTransactionNumber", "1");
         Assert.False(repository.CheckClosingPeriod(2024, 5));
     }
 
@@ -152,7 +150,7 @@ public class Jobs08To10Tests
         {
             Thread.CurrentThread.CurrentCulture = culture;
         }
-        Set(cs, "WFStartPeriodTransaction", "1");
+        Db.Config(cs, "WFStartPeriodTransaction", "1");
         var monthDates = repository.GetAttendanceDateList();
         Assert.Equal((31, "2024/05/01", "2024/05/31"), (monthDates.Count, monthDates[0].StringDate, monthDates[30].StringDate));
     }

@@ -8,8 +8,6 @@ public class Jobs11To12Tests
 {
     private static readonly int Year = DateTime.Now.Year;
 
-    private static void Set(string cs, string key, string value) =>
-        Db.Execute(cs, "update ConfigParameter set ConfigValue = @value where ConfigKey = @key", new { key, value });
 
     // Month m of every VacationDue row holds annual m, day-off 100+m, holiday 200+m, other 300+m.
     private static void Months(string cs) =>
@@ -38,7 +36,7 @@ public class Jobs11To12Tests
         var repo = new HomeRepository(cs, 2, "");
 
         Assert.Equal(12.873, repo.GetVacationAnnual(7).PAnnual);
-        Set(cs, "RemoveDecimalPointVacation", "True");
+        Db.Config(cs, "RemoveDecimalPointVacation", "True");
         Assert.Equal(12, repo.GetVacationAnnual(7).PAnnual);
     }
 
@@ -101,7 +99,7 @@ public class Jobs11To12Tests
         Assert.Equal((12.0, 112.0, 212.0, 312.0), (d.TAnnualEndYear, d.TDayOffEndYear, d.THolidaysEndYear, d.TOtherEndYear));
         Assert.Equal((3.0, 103.0, 203.0, 303.0), (d.TAnnualEndContract, d.TDayOffEndContract, d.THolidaysEndContract, d.TOtherEndContract));
 
-        Set(cs, "WFReCalcOpenAndAnnualBalanc", "False");
+        Db.Config(cs, "WFReCalcOpenAndAnnualBalanc", "False");
         d = repo.GetVacationDetails(7);
         Assert.Equal((5.0, 30.0, -1.0, 10.0), (d.PAnnual, d.DueAnnual, d.PDayOff, d.DueDayOff));
 
@@ -154,13 +152,13 @@ public class Jobs11To12Tests
         Assert.Equal(301, Due(4));
         Db.Config(cs, "BalanceCalcPeriod", "54");
         Assert.Equal(DateTime.Now.Month, Due(1));
-        Set(cs, "BalanceCalcPeriod", "55");
+        Db.Config(cs, "BalanceCalcPeriod", "55");
         Db.Config(cs, "WFMonthOfEndYear", "6");
         Assert.Equal(106, Due(2));
-        Set(cs, "BalanceCalcPeriod", "62");
+        Db.Config(cs, "BalanceCalcPeriod", "62");
         Assert.Equal(209, Due(3));
         Assert.Equal(0, Due(3, null));
-        Set(cs, "BalanceCalcPeriod", "104");
+        Db.Config(cs, "BalanceCalcPeriod", "104");
         Assert.Equal(1, Due(1));
         Db.Insert(cs, "Closing", new { PYear = 2023, Period = 12 });
         Db.Insert(cs, "Closing", new { PYear = 2024, Period = 4 });
