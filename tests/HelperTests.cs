@@ -58,6 +58,13 @@ public class HelperTests
     }
 
     [Fact]
+    public void AgeCountsOnlyFullYears()
+    {
+        // Thirty years ago tomorrow: the birthday is still ahead.
+        Assert.Equal(29, new MyProfileModel { BirthDate = DateTime.Now.AddDays(1).AddYears(-30) }.Age);
+    }
+
+    [Fact]
     public void GetEmailBodyFieldsRendersUserNameAndCode()
     {
         var repository = new HomeRepository("", 1);

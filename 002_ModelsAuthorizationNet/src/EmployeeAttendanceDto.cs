@@ -20,10 +20,11 @@ namespace Models.Authorization_Net
         {
             get
             {
-                // Same hours and minutes split as TimeAttendanceModel: 135 gives "02:15", and a
-                // remainder of 59.5 or more shows as 60.
+                // Same hours and minutes split as TimeAttendanceModel: 135 gives "02:15", and
+                // 179.7 gives "03:00".
+                var minutes = Math.Round(WorkMinutes, MidpointRounding.AwayFromZero);
                 return string.Format("{0}:{1}", 
-                    ((int)(WorkMinutes - (WorkMinutes % 60)) / 60).ToString("00"), (WorkMinutes - ((int)(WorkMinutes - (WorkMinutes % 60)) / 60) * 60).ToString("00"));
+                    ((int)(minutes - (minutes % 60)) / 60).ToString("00"), (minutes - ((int)(minutes - (minutes % 60)) / 60) * 60).ToString("00"));
             }
         }
        public string AcTimeIn { get; set; }

@@ -63,10 +63,10 @@ namespace Models.Authorization_Net
         public string EmpExtendExtensionNumber { get; set; }
         public string RelativeType { get; set; }
         /// <summary>
-        /// Counts calendar years only, so someone born in December 1990 is 34 for the whole of 2024
-        /// even before their birthday. A null BirthDate gives 0. Uses local time.
+        /// Full years: someone born in December 1990 is 33 in 2024 until their birthday. A null
+        /// BirthDate gives 0. Uses local time.
         /// </summary>
-        public int Age { get { return DateTime.Now.Year - (BirthDate?.Year ?? DateTime.Now.Year); } }
+        public int Age { get { return DateTime.Now.Year - (BirthDate?.Year ?? DateTime.Now.Year) - (BirthDate?.AddYears(DateTime.Now.Year - BirthDate.Value.Year) > DateTime.Now ? 1 : 0); } }
         public bool ShowSubContract { get; set; }
         public int? EmployeeCode { get; set; }
         public string ContractNameEn { get; set; }

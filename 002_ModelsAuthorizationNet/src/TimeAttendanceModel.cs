@@ -32,10 +32,11 @@ namespace Models.Authorization_Net
             get
             {
                 // Hours are the whole hours in WorkMinutes and minutes are the remainder, so 135
-                // gives "02:15". The remainder is rounded by the "00" format, so 179.7 gives
-                // "02:60".
+                // gives "02:15". WorkMinutes is first rounded to whole minutes, so 179.7 gives
+                // "03:00".
+                var minutes = Math.Round(WorkMinutes, MidpointRounding.AwayFromZero);
                 return string.Format("{0}:{1}", 
-                    ((int)(WorkMinutes - (WorkMinutes % 60)) / 60).ToString("00"), (WorkMinutes - ((int)(WorkMinutes - (WorkMinutes % 60)) / 60) * 60).ToString("00"));
+                    ((int)(minutes - (minutes % 60)) / 60).ToString("00"), (minutes - ((int)(minutes - (minutes % 60)) / 60) * 60).ToString("00"));
             }
         }
         public double WorkMinutes { get; set; }
