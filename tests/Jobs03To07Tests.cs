@@ -86,6 +86,7 @@ public class Jobs03To07Tests
             Join(m.medicalInsuranceLsit.OrderBy(r => r.CardNumber), r => $"{r.EmployeeCode}|{r.RelativeName}|{r.RelativeTypeName}|{r.CardNumber}|{r.IssuePlace}|{r.ExpireDate:yyyy-MM-dd}");
         Assert.Equal("7|Sara|M-7|Riyadh|Gold|1445/06/19|2024-12-31/7|Mona|Wife|M-7-1|Jeddah|;7|Adam|Son|M-7-2||2025-03-01", Medical(En(cs).GetMedicalInsurance(7)));
         Assert.Equal("7|سارة|M-7|Riyadh|ذهبي|1445/06/19|2024-12-31/7|منى|زوجة|M-7-1|Jeddah|;7|آدم|ابن|M-7-2||2025-03-01", Medical(Ar(cs).GetMedicalInsurance(7)));
+        Assert.Null(En(cs).GetMedicalInsurance(8));
 
         var h = En(cs).GetEmployeeHealthCard(7);
         Assert.Equal((7, "H-55", new DateTime(2026, 5, 1), "Dammam"), (h.EmployeeCode, h.CardNumber, h.ExpireDate.Value, h.IssuePlace));

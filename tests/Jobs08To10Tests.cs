@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
@@ -51,6 +52,7 @@ public class Jobs08To10Tests
         Line(7, 1, 1, 0, 1000.4, 1000.4);
         Line(7, 2, 3, 0, 200, 200);
         Line(7, 5, 3, 0, 50, null);
+        Line(7, 4, 4, 2, 70, null);
         Line(7, 4, 4, 2, 100, 3000);
         Line(7, 1, 1, 0, 999, 999, hide: true);
         Line(7, 1, 1, 0, 50, 50, calc: 2);
@@ -63,6 +65,8 @@ public class Jobs08To10Tests
         Db.Config(cs, "RoundSalaryDetailsToInteger", "True");
         var basic = new HomeRepository(cs, 2).GetEmployeeSalaryReceipt(7, 2024, 3, 1).First();
         Assert.Equal((1000.0, 1000.4, "Pound"), (basic.BandValue, basic.BandLocalValue, basic.CurrencyName));
+        // A month without its Results table is a failure, not an empty payslip.
+        Assert.Throws<SqlException>(() => new HomeRepository(cs, 2).GetEmployeeSalaryReceipt(7, 2024, 4, 1));
     }
 
     [Fact]
@@ -180,7 +184,8 @@ public class Jobs08To10Tests
 
         var dates = repository.GetAttendanceDateList().Select(d => d.StringDate).ToList();
         Assert.Equal("7@25,10@6,7@4", Rows(repository.GetEmployeeAttendanceBySectionAndDate(null, s1, 100)));
-        Assert.Equal("7@4,8@5,9@4,10@6", Rows(repository.GetEmployeeAttendanceBySectionAndDate(dates, null, 100).OrderBy(r => r.EmployeeCode)));
+        // By date alone: still only the user's employees and the user's own rows, not employee 9.
+        Assert.Equal("7@4,8@5,10@6", Rows(repository.GetEmployeeAttendanceBySectionAndDate(dates, null, 100).OrderBy(r => r.EmployeeCode)));
         Assert.Equal("7@4", Rows(repository.GetEmployeeAttendanceBySectionAndDate(dates, s1, 100)));
         Assert.Empty(repository.GetEmployeeAttendanceBySectionAndDate(null, null, 100));
     }

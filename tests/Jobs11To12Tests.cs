@@ -38,6 +38,9 @@ public class Jobs11To12Tests
         Assert.Equal(12.873, repo.GetVacationAnnual(7).PAnnual);
         Db.Config(cs, "RemoveDecimalPointVacation", "True");
         Assert.Equal(12, repo.GetVacationAnnual(7).PAnnual);
+        // Without a user row there is no contract: the year-end month is read.
+        Db.Execute(cs, "delete from SecurityUser");
+        Assert.Equal(12, repo.GetVacationAnnual(7).PAnnual);
     }
 
     [Fact]
@@ -69,6 +72,8 @@ public class Jobs11To12Tests
 
         // A contract ending in another year falls back to the year-end month.
         Db.Execute(cs, "update Employees set ContractExpireDate = @d", new { d = new DateTime(Year + 1, 3, 31) });
+        Assert.Equal(12, new HomeRepository(cs, 2, "").GetVacationDetails(7).PAnnual);
+        Db.Execute(cs, "delete from SecurityUser");
         Assert.Equal(12, new HomeRepository(cs, 2, "").GetVacationDetails(7).PAnnual);
     }
 

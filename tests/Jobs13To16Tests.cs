@@ -229,12 +229,14 @@ public class Jobs13To16Tests
 
         Assert.Equal(1, repository.AddsecurityUserForgotPassword(new SecurityUserForgotPasswordDto { SecurityUserCode = 1, VercationCode = 123456, CreationDate = DateTime.UtcNow }));
         repository.AddsecurityUserForgotPassword(new SecurityUserForgotPasswordDto { SecurityUserCode = 1, VercationCode = 654321, CreationDate = DateTime.UtcNow.AddMinutes(-6) });
-        Assert.True(repository.CheckVercationCode(123456));
-        Assert.False(repository.CheckVercationCode(654321));
+        Assert.True(repository.CheckVercationCode(123456, 1));
+        Assert.False(repository.CheckVercationCode(654321, 1));
+        // A pending code is bound to the user it was sent to.
+        Assert.False(repository.CheckVercationCode(123456, 2));
 
         var confirmed = DateTime.UtcNow;
         repository.UpdateSecurityUserForgotPassword(123456, "ali");
-        Assert.False(repository.CheckVercationCode(123456));
+        Assert.False(repository.CheckVercationCode(123456, 1));
         Assert.True(repository.CheckChangeValidUntilDate(1, out DateTime? until));
         Assert.InRange(until.Value, confirmed.AddMinutes(10).AddSeconds(-1), DateTime.UtcNow.AddMinutes(10).AddSeconds(1));
     }
@@ -244,7 +246,8 @@ public class Jobs13To16Tests
     {
         var cs = Db.Fresh();
         Db.Insert(cs, "SecurityUser", new { SecurityUserCode = 1, UserName = "ali" });
-        var ended = new DateTime(DateTime.UtcNow.AddMinutes(-11).Ticks / TimeSpan.TicksPerSecond * TimeSpan.TicksPerSecond);
+        // Confirmed fifteen minutes ago: the window ended five minutes ago.
+        var ended = new DateTime(DateTime.UtcNow.AddMinutes(-5).Ticks / TimeSpan.TicksPerSecond * TimeSpan.TicksPerSecond);
         Db.Insert(cs, "SecurityUserForgotPassword", new { SecurityUserCode = 1, VercationCode = 123456, CreationDate = DateTime.UtcNow, IsValidVercation = false });
         Db.Insert(cs, "SecurityUserForgotPassword", new { SecurityUserCode = 2, VercationCode = 222222, CreationDate = DateTime.UtcNow, IsValidVercation = true, ChangeValidUntilDate = ended });
         var repository = new HomeRepository(cs, 2, "");
@@ -252,7 +255,7 @@ public class Jobs13To16Tests
         repository.UpdateSecurityUserForgotPassword(999999, "ali");
         Assert.False(repository.CheckChangeValidUntilDate(1, out DateTime? until));
         Assert.Null(until);
-        Assert.True(repository.CheckVercationCode(123456));
+        Assert.True(repository.CheckVercationCode(123456, 1));
         Assert.False(repository.CheckChangeValidUntilDate(2, out until));
         Assert.Equal(ended, until);
     }

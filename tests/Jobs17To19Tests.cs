@@ -70,7 +70,8 @@ public class Jobs17To19Tests
             var folder = Directory.CreateTempSubdirectory("mail").FullName + Path.DirectorySeparatorChar;
             var image = new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3, 4, 5, 6 };
             File.WriteAllBytes(folder + "logo.png", image);
-            var body = "<p>Your payslip</p><img src=\"/content/images/logo.png\">";
+            // The same image twice: each tag gets its own content id.
+            var body = "<p>Your payslip</p><img src=\"/content/images/logo.png\"><img src=\"/content/images/logo.png\">";
 
             Assert.True(await ExtentionMethods.SendMailWithEmbeddedImagesAsync(cs, To, Cc, null, "Payslip 2024/05", body, folder, 7, 2));
 
@@ -79,9 +80,10 @@ public class Jobs17To19Tests
             Assert.Equal("sara@corp.test", mail.CcAddresses.Single().ToString());
             Assert.Equal("\"HR Portal\" <hr@corp.test>", mail.Headers["From"]);
             Assert.Equal("Payslip 2024/05", mail.Headers["Subject"]);
-            int srcIndex = body.IndexOf("src");
-            Assert.Contains($"<p>Your payslip</p><img src=\"cid:pic{srcIndex}\">", mail.MessageParts.Select(p => p.BodyData));
-            Assert.Contains($"Content-ID: <pic{srcIndex}>", mail.Data);
+            var first = $"<p>Your payslip</p><img src=\"cid:pic{body.IndexOf("src")}\">";
+            int second = (first + "<img ").Length;
+            Assert.Contains($"{first}<img src=\"cid:pic{second}\">", mail.MessageParts.Select(p => p.BodyData));
+            Assert.Contains($"Content-ID: <pic{second}>", mail.Data);
             Assert.Contains(Convert.ToBase64String(image), mail.Data);
             Assert.Equal(0, LogCount(cs));
         }

@@ -61,8 +61,8 @@ namespace BLL.Authorization_Net
                             // payslip line.
                             foreach (var band in result.Where(a => a.BandCode == item.CollectIn))
                             {
-                                // LineValue is read with .Value, so a null LineValue throws here.
-                                // The empty catch below then drops the rest of the totals.
+                                // LineValue is read with .Value, so a null LineValue throws here
+                                // and the error reaches the caller.
                                 band.BandValue += item.LineValue.Value;
                                 band.BandLocalValue = band.BandLocalValue + (item.LE_Share != null ? item.LE_Share.Value : 0);
                                 band.CurrencyName = currencyName;
@@ -71,13 +71,11 @@ namespace BLL.Authorization_Net
                         else
                         {
                             // For a foreign currency line, BandValue gets the foreign amount only
-                            // when LE_Share is present, and BandLocalValue gets LE_Share.
+                            // when LE_Share is present, and BandLocalValue gets LE_Share, or 0 when null.
                             foreach (var band in result.Where(a => a.BandCode == item.CollectIn))
                             {
                                 band.BandValue = band.BandValue + (item.LE_Share != null ? item.LineValue.Value : 0);
-                                // A null LE_Share throws here, and the result is cut short in the
-                                // same way.
-                                band.BandLocalValue += item.LE_Share.Value;
+                                band.BandLocalValue += item.LE_Share.GetValueOrDefault();
                                 // When lines in different currencies go into one band, the last
                                 // one processed sets the name.
                                 band.CurrencyName = currencyName;
@@ -88,9 +86,9 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
+                throw;
             }
-            // Bands that no line touched, or whose amounts cancel out, are removed. This runs even
-            // after an exception, so a failed read gives an empty list or a partial one.
+            // Bands that no line touched, or whose amounts cancel out, are removed.
             var newResult = result.Where(a => a.BandValue != 0).ToList();
 
             CommenRepository repo = new CommenRepository(_connectionString);
@@ -172,25 +170,22 @@ namespace BLL.Authorization_Net
                     // visibility check above then returns every employee of the user.
                     if (sections != null && dateList == null)
                     {
-                        // The codes are written into the SQL text as integers. If the list is
-                        // empty, "in()" is invalid SQL, and the catch returns an empty list.
-                        var employeeCodesText = string.Join(",",employeeCodes);
+                        // Dapper expands the codes into one parameter each; an empty list
+                        // matches no code.
                         // The acting user's own attendance is always included, even when the user
                         // is outside their own visible set.
-                        sqlQuery.AppendLine($"where ( timeAtt.EmployeeCode in({employeeCodesText}) or timeAtt.EmployeeCode=@EmployeeCode ) ");
+                        sqlQuery.AppendLine("where ( timeAtt.EmployeeCode in @EmployeeCodes or timeAtt.EmployeeCode=@EmployeeCode ) ");
                     }
 
                     else if (dateList != null && sections == null)
                     {
-                        sqlQuery.AppendLine("where timeAtt.Date in @Dates ");
+                        sqlQuery.AppendLine("where timeAtt.Date in @Dates and ( timeAtt.EmployeeCode in @EmployeeCodes or timeAtt.EmployeeCode=@EmployeeCode ) ");
                     }
 
                     else if (dateList != null && sections != null )
                     {
-                        var employeeCodesText = string.Join(",",employeeCodes);
-                      
                         // In this branch the acting user's own rows are not added.
-                        sqlQuery.AppendLine($"where timeAtt.Date in @Dates and timeAtt.EmployeeCode in({employeeCodesText})");
+                        sqlQuery.AppendLine("where timeAtt.Date in @Dates and timeAtt.EmployeeCode in @EmployeeCodes");
                     }
                     else
                     {
@@ -202,12 +197,12 @@ namespace BLL.Authorization_Net
 
                     // Dates are passed as strings. They must match the format the Date column
                     // accepts, such as the yyyy/MM/dd strings built by GetAttendanceDateList.
-                    return conn.Query<EmployeeAttendanceDto>(sqlQuery.ToString(),new { langCode = langId, EmployeeCode = employeeActionByCode, Dates = dateList }).ToList();
+                    return conn.Query<EmployeeAttendanceDto>(sqlQuery.ToString(),new { langCode = langId, EmployeeCode = employeeActionByCode, Dates = dateList, EmployeeCodes = employeeCodes }).ToList();
                 }
             }
             catch (Exception)
             {
-                return new List<EmployeeAttendanceDto>();
+                throw;
             }
         }
 

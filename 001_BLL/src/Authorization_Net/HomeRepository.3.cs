@@ -43,9 +43,7 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-                // Query errors are swallowed and an empty list is returned, so a failure looks the
-                // same as having no qualifications.
-                Response = new List<EmployeesQualificationsModel>();
+                throw;
             }
 
             return Response;
@@ -100,8 +98,7 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-                // Failures return an empty list, the same as having no matching permissions.
-                Response = new List<EmployeesPromotionsModel>();
+                throw;
             }
             return Response;
         }
@@ -135,15 +132,14 @@ namespace BLL.Authorization_Net
                     Query.AppendLine("where SecurityUser.EmployeeCode = @EmployeeCode;");
                     #endregion
 
-                    // FirstOrDefault returns null, not an empty model, when nothing matches. The
-                    // empty model appears only when an exception is caught.
+                    // FirstOrDefault returns null, not an empty model, when nothing matches.
                     Response = db.Query<MyProfileModel>(Query.ToString(),
                         new { EmployeeCode }).FirstOrDefault();
                 }
             }
             catch (Exception)
             {
-                Response = new MyProfileModel();
+                throw;
             }
             return Response;
         }
@@ -163,8 +159,8 @@ namespace BLL.Authorization_Net
             string arabicDate = BLL.Helper.DateUtilities.ConvertDateToHijri(clientDateTime, 0);///تاريخ اليوم
 
 
-            // GetContractByEmpCode can return null when no SecurityUser row matches. The
-            // ContractExpireDate reads below would then throw here, outside the try block.
+            // GetContractByEmpCode can return null when no SecurityUser row matches; the
+            // ContractExpireDate reads below then fall back to yearEnd.
             MyProfileModel employeeContract = GetContractByEmpCode(employeeCode);
 
 
@@ -172,8 +168,8 @@ namespace BLL.Authorization_Net
             int yearEnd = Convert.ToInt32(commenRepository.GetConfigParameter(Helper.ConfigParametersKeys.WFMonthOfEndYear));
             // If the contract expires in the current client year, the display starts at the expiry
             // month. Otherwise it starts at the configured year-end month. With no contract row,
-            // GetValueOrDefault gives year 1, so yearEnd is used.
-            int beginingMonthToDisplay = clientDateTime.Date.Year == employeeContract.ContractExpireDate.GetValueOrDefault().Date.Year
+            // or no expiry date (GetValueOrDefault gives year 1), yearEnd is used.
+            int beginingMonthToDisplay = clientDateTime.Date.Year == employeeContract?.ContractExpireDate.GetValueOrDefault().Date.Year
                 ? employeeContract.ContractExpireDate.GetValueOrDefault().Month : yearEnd;
 
             int vacationBalanceSource = DALTATO.Dapper.DapperDataLayer.Query<int>(_connectionString,
@@ -240,9 +236,7 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-                // Any failure returns a fresh empty model, so callers cannot tell an error from a
-                // zero or empty balance.
-                Response = new EmployeeVacationBalanceAnnualModel();
+                throw;
             }
 
             return Response;

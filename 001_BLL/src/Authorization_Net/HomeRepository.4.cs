@@ -35,8 +35,8 @@ namespace BLL.Authorization_Net
                 // The contract-end projection uses the contract's expiry month only when it
                 // expires in the current calendar year; otherwise it uses the end-of-year month. A
                 // missing expiry date becomes DateTime.MinValue (year 1), so it always takes the
-                // end-of-year month.
-                int monthOfContractEnd = (requestDate.Date.Year == employeeContract.ContractExpireDate.GetValueOrDefault().Date.Year) ? employeeContract.ContractExpireDate.GetValueOrDefault().Date.Month : monthOfEndYear;
+                // end-of-year month, as does a missing contract row.
+                int monthOfContractEnd = (requestDate.Date.Year == employeeContract?.ContractExpireDate.GetValueOrDefault().Date.Year) ? employeeContract.ContractExpireDate.GetValueOrDefault().Date.Month : monthOfEndYear;
 
                 // If the setting row is missing, FirstOrDefault gives 0, which is not 77, so the
                 // code takes the per-period balance path further down.
@@ -296,7 +296,7 @@ namespace BLL.Authorization_Net
                 }
                 catch (Exception)
                 {
-                    employeeVacations = new EmployeeVacationBalanceModel();
+                    throw;
                 }
             }
             return employeeVacations;

@@ -37,8 +37,6 @@ namespace BLL.Authorization_Net
 
         public List<VacationsBalancesModel> GetEmployeeVacationBalances(int employeeCode)
         {
-            // Any error returns an empty list, which callers cannot tell apart from an employee
-            // with no balances.
             try
             {
                 using (IDbConnection db = new SqlConnection(GetConectionByConfig()))
@@ -53,7 +51,7 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-                return new List<VacationsBalancesModel>();
+                throw;
             }
         }
         public List<MovementVacationModel> GetMovementVacations(int? employeeCode, int? year, List<int> vacationCode)
@@ -111,8 +109,7 @@ namespace BLL.Authorization_Net
             }
         }
         /// <summary>
-        /// Returns null when the employee has no card, but returns an empty model when the query
-        /// fails.
+        /// Returns null when the employee has no card; a failed query reaches the caller.
         /// </summary>
         public HealthCardModel GetEmployeeHealthCard(int? EmployeeCode)
         {
@@ -134,11 +131,11 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-                return new HealthCardModel();
+                throw;
             }
         }
         /// <summary>
-        /// Like the health card lookup, this gives null for no record and an empty model on error.
+        /// Gives null for no record and an empty model on error.
         /// The inner join drops records whose insurance type code has no type row.
         /// </summary>
         public ComprehensiveHealthInsuranceModel GetComprehensiveHealthInsuranceData(int? EmployeeCode)
@@ -542,9 +539,7 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-                // Any failure, including a month whose table does not exist, returns the empty
-                // list, so it looks the same as having no attendance.
-                return result;
+                throw;
             }
         }
         /// <summary>

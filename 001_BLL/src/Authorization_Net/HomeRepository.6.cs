@@ -314,7 +314,7 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-                return new List<MedicalCareModel>();
+                throw;
             }
 
         }

@@ -70,8 +70,7 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-
-
+                throw;
             }
 
             return SystemMenu;
@@ -234,10 +233,10 @@ namespace BLL.Authorization_Net
 
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
+                throw;
             }
-            return null;
         }
         public int GetVercationCode()
         {
@@ -251,14 +250,14 @@ namespace BLL.Authorization_Net
             }
             return numero;
         }
-        public bool CheckVercationCode(int vercationCode)
+        public bool CheckVercationCode(int vercationCode, int securityUserCode)
         {
             var thresholdTime = DateTime.UtcNow.AddMinutes(-5);
 
             using (IDbConnection con = new SqlConnection(_connectionString))
             {
-                string query = " SELECT COUNT(*)  FROM SecurityUserForgotPassword WHERE VercationCode = @VercationCode  AND CreationDate >= @ThresholdTime  AND IsValidVercation = 0";
-                return con.ExecuteScalar<int>(query, new { VercationCode = vercationCode, ThresholdTime = thresholdTime }) > 0;
+                string query = " SELECT COUNT(*)  FROM SecurityUserForgotPassword WHERE VercationCode = @VercationCode AND SecurityUserCode = @SecurityUserCode  AND CreationDate >= @ThresholdTime  AND IsValidVercation = 0";
+                return con.ExecuteScalar<int>(query, new { VercationCode = vercationCode, SecurityUserCode = securityUserCode, ThresholdTime = thresholdTime }) > 0;
             }
         }
         public int AddsecurityUserForgotPassword(SecurityUserForgotPasswordDto model)

@@ -119,11 +119,8 @@ namespace BLL.Authorization_Net
         {
             changeValidUntilDate = null;
             var datetime = DateTime.UtcNow;
-            // The stored date must be no older than ten minutes before now. With a stored date
-            // already ten minutes ahead of confirmation, the change is accepted up to twenty
-            // minutes after the code was confirmed, e.g. confirmed 12:00, stored 12:10, still
-            // accepted at 12:19.
-            var fromDate = datetime.AddMinutes(-10);
+            // The stored date is already ten minutes ahead of confirmation, so the change is
+            // accepted until then, e.g. confirmed 12:00, stored 12:10, refused at 12:11.
 
             using (IDbConnection conn = new SqlConnection(_connectionString))
             {
@@ -133,7 +130,7 @@ namespace BLL.Authorization_Net
                 changeValidUntilDate = conn.QueryFirstOrDefault<DateTime?>(sql, new { SecurityUserCode = securityUserCode });
                 if (changeValidUntilDate != null)
                 {
-                    return changeValidUntilDate >= fromDate;
+                    return changeValidUntilDate >= datetime;
                 }
             }
             return false;
@@ -163,8 +160,7 @@ namespace BLL.Authorization_Net
         }
         /// <summary>
         /// Sums overtime, work and short minutes for the employee across the current period's
-        /// attendance table. Returns zeros when there are no rows or any error occurs, since
-        /// exceptions are swallowed.
+        /// attendance table. Returns zeros when there are no rows; an error reaches the caller.
         /// </summary>
         public EmployeeOverTimeAttandaceDto GetEmployeeOverTimeMinutes(int employeeCode)
         {
@@ -197,9 +193,9 @@ namespace BLL.Authorization_Net
                     employeeOverTimeMinutes.ShortMinutes = result.Sum(x => Convert.ToDouble(x.ShortMinutes));
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-
+                throw;
             }
             return employeeOverTimeMinutes;
 

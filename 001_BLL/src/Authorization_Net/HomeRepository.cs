@@ -258,6 +258,7 @@ namespace BLL.Authorization_Net
         /// <summary>
         /// Returns the employee's own health card with the relatives' cards attached in
         /// medicalInsuranceLsit. Both queries read the same connection, one after the other.
+        /// Returns null when the employee has no Employees row.
         /// </summary>
         public MedicalInsuranceModel GetMedicalInsurance(int empCode)
         {
@@ -285,6 +286,8 @@ namespace BLL.Authorization_Net
                     EmployeeCode = empCode,
                     langCode = langId
                 }).FirstOrDefault();
+                if (firstSqlResult == null)
+                    return null;
 
                 SubSQuery.AppendLine("SELECT ");
                 SubSQuery.AppendLine("EmployeeCode,MedicalIssuePlace as IssuePlace,MedicalCardNumber as CardNumber");

@@ -153,7 +153,7 @@ namespace BLL.Helper
 
                 using (SmtpClient smtpClient = new SmtpClient(emailSettings.HostName, emailSettings.PortNumber))
                 {
-                    MailMessage mail = new MailMessage();
+                    using MailMessage mail = new MailMessage();
                     mail.From = new MailAddress(emailSettings.FromAddress, emailSettings.DisplayName);
                     if (to != null)
                     {
@@ -334,9 +334,9 @@ namespace BLL.Helper
                     {
                         string uriPath = body.Substring(quotesIndex, endQuotesIndex - quotesIndex);
                         // The id uses the src position, so each image in the body gets a distinct
-                        // content id.
+                        // content id; only this tag's src is replaced.
                         string id = "pic" + srcIndex;
-                        body = body.Replace(uriPath, "cid:" + id);
+                        body = body.Substring(0, quotesIndex) + "cid:" + id + body.Substring(endQuotesIndex);
                         // physicalPath must end with a separator because the file name is appended
                         // directly; all images are declared as image/jpeg.
                         LinkedResource embeddedImage = new LinkedResource(physicalPath + Path.GetFileName(uriPath), "image/jpeg");
