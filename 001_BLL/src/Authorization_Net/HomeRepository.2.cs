@@ -209,8 +209,8 @@ namespace BLL.Authorization_Net
 
         public List<EmployeeAttendanceDto> GetEmployeeAttendance(int employeeCode, int year, int month)
         {
-            // Table name is TimeAttend plus year plus two-digit month. A missing table gives SQL
-            // error and so an empty list.
+            // Table name is TimeAttend plus year plus two-digit month. A missing table gives an SQL
+            // error, which reaches the caller.
             var tableName = "TimeAttend" + year + (month.ToString("00"));
             try
             {
@@ -225,7 +225,7 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-                return new List<EmployeeAttendanceDto>();
+                throw;
             }
         }
         private static StringBuilder GetEmpTimeAttendance(string tableName)
@@ -304,7 +304,7 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-                return new List<TimeCheckInOutPureDataModel>();
+                throw;
             }
         }
 
@@ -447,7 +447,7 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-                return new List<EmployeesQualificationsModel>();
+                throw;
             }
         }
     }

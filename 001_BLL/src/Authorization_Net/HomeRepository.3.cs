@@ -177,9 +177,9 @@ namespace BLL.Authorization_Net
 
 
 
-            // This read and the two reads above sit outside the try, so a missing or non-boolean
-            // config value or a failed query throws to the caller rather than returning an empty
-            // model. A missing key gives null, and Convert.ToBoolean(null) is false.
+            // This read and the two reads above sit outside the try; a missing or non-boolean
+            // config value or a failed query throws to the caller. A missing key gives null, and
+            // Convert.ToBoolean(null) is false.
             bool RemoveDecimalPointVacationParm = Convert.ToBoolean(DALTATO.Dapper.DapperDataLayer.Query<string>(_connectionString, "select ConfigValue from ConfigParameter " +
                 "where ConfigKey='RemoveDecimalPointVacation'", null).FirstOrDefault());
             try

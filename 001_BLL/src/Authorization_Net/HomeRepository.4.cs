@@ -96,7 +96,7 @@ namespace BLL.Authorization_Net
                             // projection below.
                             DateUtilities.GetYearMonthFromDate(false, requestDate, requestDateHijri, out int year, out int period);
                             // SingleOrDefault throws when one employee has two rows for a year.
-                            // That exception is caught below and returns an empty model.
+                            // That exception reaches the caller.
                             var vacationData = DapperDataLayer.Query<VacationDueModel>(GetConectionByConfig(), $"select * from VacationDue where PYear={year} and EmployeeCode={employeeCode}", null)
                                 .SingleOrDefault();
                             // No row for the year returns the display flags set so far, with every

@@ -135,7 +135,7 @@ namespace BLL.Authorization_Net
             }
         }
         /// <summary>
-        /// Gives null for no record and an empty model on error.
+        /// Like the health card lookup, this gives null for no record; a failed query reaches the caller.
         /// The inner join drops records whose insurance type code has no type row.
         /// </summary>
         public ComprehensiveHealthInsuranceModel GetComprehensiveHealthInsuranceData(int? EmployeeCode)
@@ -170,7 +170,7 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-                return new ComprehensiveHealthInsuranceModel();
+                throw;
             }
         }
         public double GetEmployeeVacationDueProfile(int? employeeCode, DateTime requestDate, string requestDateHijri, int vacationType, int? endContractMonth)

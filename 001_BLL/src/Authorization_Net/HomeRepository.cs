@@ -249,8 +249,7 @@ namespace BLL.Authorization_Net
             }
             catch (Exception)
             {
-
-                return new List<EmployeeContractModel>();
+                throw;
             }
         
         }
